@@ -33,4 +33,33 @@ namespace GeocodeJsonClasses {
             set => _status = value;
         }
     }
+    public class Result {
+        private Geometry _geometry;
+
+        public Geometry geometry {
+            get => _geometry;
+            set => _geometry = value;
+        }
+    }
+    public class Geometry {
+        private Location _location;
+
+        public Location location {
+            get => _location;
+            set => _location = value;
+        }
+    }
+    public class Location {
+        private double _lat;
+        private double _lng;
+
+        public double lat {
+            get => _lat;
+            set => _lat = value;
+        }
+        public double lng {
+            get => _lng;
+            set => _lng = value;
+        }
+    }
 }

@@ -33,4 +33,22 @@ namespace JsonClasses {
       set => _status = value;
     }
   }
+  public class Route {
+    private Leg[] _legs;
+
+    public Leg[] legs {
+      get => _legs;
+      set => _legs = value;
+    }
+  }
+  public class Leg {
+    private Step[] _steps;
+
+    public Step[] steps {
+      get => _steps;
+      set => _steps = value;
+    }
+  }
+  public class Step {
+  }
 }
