@@ -32,6 +32,7 @@ namespace Main
             this.label1 = new System.Windows.Forms.Label();
             this.combox_address = new System.Windows.Forms.ComboBox();
             this.webBrowser1 = new System.Windows.Forms.WebBrowser();
+            this.button_forward = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // button_start
@@ -74,11 +75,22 @@ namespace Main
             this.webBrowser1.TabIndex = 3;
             this.webBrowser1.Url = new System.Uri("http://robot-map.example/ece4180", System.UriKind.Absolute);
             // 
+            // button_forward
+            // 
+            this.button_forward.Location = new System.Drawing.Point(578, 12);
+            this.button_forward.Name = "button_forward";
+            this.button_forward.Size = new System.Drawing.Size(94, 73);
+            this.button_forward.TabIndex = 4;
+            this.button_forward.Text = "Forward";
+            this.button_forward.UseVisualStyleBackColor = true;
+            this.button_forward.Click += new System.EventHandler(this.button1_Click_1);
+            // 
             // Main
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(728, 561);
+            this.Controls.Add(this.button_forward);
             this.Controls.Add(this.webBrowser1);
             this.Controls.Add(this.combox_address);
             this.Controls.Add(this.label1);
@@ -97,5 +109,6 @@ namespace Main
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.ComboBox combox_address;
         private System.Windows.Forms.WebBrowser webBrowser1;
+        private System.Windows.Forms.Button button_forward;
     }
 }

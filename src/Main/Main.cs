@@ -65,6 +65,7 @@ namespace Main
             webbrowser_timer.Interval = 1000; // in millsecond
             webbrowser_timer.Tick += new EventHandler(webbrowser_update);
 
+            follower_detector_thread.IsBackground = true;
             follower_detector_thread.Start();
 
             myrobot.init();
