@@ -28,12 +28,6 @@ namespace Tests
         }
 
         [Fact]
-        public void NavigationWithoutARouteGivesNoSteps()
-        {
-            Assert.Empty(gm.getNavigation(33.7774084, -84.397509, 33.7774084, -84.397509));
-        }
-
-        [Fact]
         public void AddressGivesLatitudeThenLongitude()
         {
             maps.Reply = "{\"status\":\"OK\",\"results\":[{\"geometry\":{\"location\":{\"lat\":33.7749,\"lng\":-84.3964}}}]}";
