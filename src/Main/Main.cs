@@ -8,6 +8,7 @@ using System.Timers;
 using Newtonsoft.Json;
 using System.IO.Pipes;
 using System.Threading;
+using System.Globalization;
 using JsonClasses;
 
 namespace Main
@@ -227,9 +228,9 @@ namespace Main
 
         private void webbrowser_update(object sender, EventArgs e)
         {
-            // The doubles are concatenated with the current culture's decimal separator. For
-            // example, 33.77518 gives "lat=33.77518".
-            webBrowser1.Navigate("http://robot-map.example/ece4180?lat="+current_lat+"&lon="+current_lon);
+            // The doubles are written in the invariant culture. For example, 33.77518 gives
+            // "lat=33.77518".
+            webBrowser1.Navigate("http://robot-map.example/ece4180?lat="+current_lat.ToString(CultureInfo.InvariantCulture)+"&lon="+current_lon.ToString(CultureInfo.InvariantCulture));
         }
 
         public static void FollowerDetectionThread()
@@ -311,8 +312,11 @@ namespace Main
                 prompt.Controls.Add(confirmation);
                 prompt.Controls.Add(textLabel);
                 prompt.Controls.Add(textBox);
-                prompt.ShowDialog();
-                return textBox.Text;
+                using (prompt)
+                {
+                    prompt.ShowDialog();
+                    return textBox.Text;
+                }
             }
         }
 
