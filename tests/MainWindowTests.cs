@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.IO.Pipes;
 using System.Reflection;
 using System.Threading;
@@ -63,9 +65,10 @@ namespace Tests
             Assert.True(((Thread)thread.GetValue(main.Window)).IsBackground);
         }
 
-        [Fact]
-        public void StartWithoutARouteSaysSoAfterAskingFromTheEntranceToTheSouthEnd()
+        /// <summary>Presses Start with the directions service answering reply; gives what it printed.</summary>
+        private string Start(string reply)
         {
+            main.Maps.Reply = reply;
             StringWriter console = new StringWriter();
             TextWriter stdout = Console.Out;
             Console.SetOut(console);
@@ -77,12 +80,18 @@ namespace Tests
             {
                 Console.SetOut(stdout);
             }
-            Assert.Contains("Cannot Find a path from Google Map", console.ToString());
+            return console.ToString();
+        }
+
+        [Fact]
+        public void StartWithoutARouteSaysSoAfterAskingFromTheEntranceToTheSouthEnd()
+        {
+            Assert.Contains("Cannot Find a path from Google Map", Start("{\"status\":\"ZERO_RESULTS\",\"routes\":[]}"));
             Assert.Equal("/directions/json?origin=33.7774084,-84.397509&destination=33.774655,-84.396407&mode=walking", main.Maps.LastRequest);
         }
 
         [Fact]
-        public void FollowerDetectorSendingOneIsStored()
+        public void StartWithARouteTurnsTowardsEachWaypointOnceTheFollowerIsSeen()
         {
             using (NamedPipeClientStream pipe = new NamedPipeClientStream("testpipe"))
             {
@@ -90,6 +99,23 @@ namespace Tests
                 pipe.WriteByte(1);
                 pipe.Flush();
                 Assert.True(SpinWait.SpinUntil(() => global::Main.Main.detection_result == 1, 5000));
+            }
+            // The user first closes the prompt with the box empty, then gives 90 at each waypoint.
+            Queue<string> answers = new Queue<string>(new[] { "", "90", "90" });
+            using (System.Windows.Forms.Timer user = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                user.Tick += (sender, e) =>
+                {
+                    Form prompt = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == "Compass Value");
+                    if (prompt != null)
+                    {
+                        prompt.Controls.OfType<TextBox>().Single().Text = answers.Dequeue();
+                        prompt.Close();
+                    }
+                };
+                user.Start();
+                string console = Start("{\"status\":\"OK\",\"routes\":[{\"legs\":[{\"steps\":[{}]}]}]}");
+                Assert.Equal(new[] { "Turn left:90", "Turn left:5" }, console.Split('\n').Where(line => line.StartsWith("Turn")).Select(line => line.Trim()));
             }
         }
 

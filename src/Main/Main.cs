@@ -115,8 +115,9 @@ namespace Main
                         Console.WriteLine("bearingAngle:{0}",bearingAngle);
                         
                         string input = Prompt.ShowDialog("Compass Value", "Compass Value");
-                        // Uses the current culture. Non-numeric text throws FormatException.
-                        Double compass_value = Convert.ToDouble(input);
+                        // Uses the current culture. Empty or non-numeric text asks again.
+                        Double compass_value;
+                        if (!Double.TryParse(input, out compass_value)) continue;
                         
                         Console.WriteLine("Compass value:{0}", compass_value);
                         
@@ -150,7 +151,7 @@ namespace Main
                     
                         Console.WriteLine("Distance to the end:{0}",dist);
                         
-                        go_next_step = 0;
+                        go_next_step = 1;
 
                         Console.WriteLine("Detection Result: {0}",detection_result);
 
@@ -205,10 +206,11 @@ namespace Main
         }
         private void get_next_step()
         {
+            if (current_step == gps_locations.GetLength(0)) { go_next_step = 0; return; }
             nextStep[0] = gps_locations[current_step,0];
             nextStep[1] = gps_locations[current_step,1];
-            // Rows are read before the increment, so the first call takes row 0. A third call runs
-            // past the two rows and throws IndexOutOfRangeException.
+            // Rows are read before the increment, so the first call takes row 0. A call past the
+            // last row ends the walk.
             current_step++;
         }
 
