@@ -20,7 +20,7 @@ namespace Tests
     public class FakeMaps : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
-        public string Reply = "{\"status\":\"ZERO_RESULTS\",\"routes\":[]}";
+        public string Reply;
         public string LastRequest;
 
         public FakeMaps()
