@@ -43,7 +43,7 @@ namespace Main
             this.button_start.TabIndex = 0;
             this.button_start.Text = "Start";
             this.button_start.UseVisualStyleBackColor = true;
-            this.button_start.Click += new System.EventHandler(this.button1_Click);
+            this.button_start.Click += new System.EventHandler(this.button_start_Click);
             // 
             // label1
             // 
@@ -83,7 +83,7 @@ namespace Main
             this.button_forward.TabIndex = 4;
             this.button_forward.Text = "Forward";
             this.button_forward.UseVisualStyleBackColor = true;
-            this.button_forward.Click += new System.EventHandler(this.button1_Click_1);
+            this.button_forward.Click += new System.EventHandler(this.button_forward_Click);
             // 
             // Main
             // 

@@ -73,7 +73,7 @@ namespace Main
             myrobot.start();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void button_start_Click(object sender, EventArgs e)
         {
 
             webbrowser_timer.Start();
@@ -219,7 +219,7 @@ namespace Main
 
         }
 
-        private void button1_Click_1(object sender, EventArgs e)
+        private void button_forward_Click(object sender, EventArgs e)
         {
             myrobot.init();
             Thread.Sleep(200);
