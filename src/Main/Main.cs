@@ -163,15 +163,15 @@ namespace Main
                        
         }
         
-        private void get_current_lonlat()
+        private void get_current_latlon()
         {
-            double[] LonLat = compassgps.get_gps_reading();
+            double[] latlon = compassgps.get_gps_reading();
             // Element 0 is taken as latitude and element 1 as longitude.
-            current_lat = LonLat[0];
-            current_lon = LonLat[1];
+            current_lat = latlon[0];
+            current_lon = latlon[1];
         }
 
-        private void get_destination_lonlat()
+        private void get_destination_latlon()
         {
             // SelectedItem is null when nothing is chosen, and ToString then throws.
             String value = combox_address.SelectedItem.ToString();
@@ -181,9 +181,9 @@ namespace Main
             // An unknown key leaves the previous destination values in place and only logs.
             if (addresses.TryGetValue(value, out address_string))
             {
-                double[] lonlat = gm.convertAddrToGPS(address_string);
-                destination_lat = lonlat[0];
-                destination_lon = lonlat[1];
+                double[] latlon = gm.convertAddrToGPS(address_string);
+                destination_lat = latlon[0];
+                destination_lon = latlon[1];
             }else{
                 Console.WriteLine("Cannot Convert Address to Lat and Lon");
             }
