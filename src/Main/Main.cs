@@ -146,7 +146,6 @@ namespace Main
 
                         Console.WriteLine("end_lat:{0}; end_lon:{1}",nextStep[0],nextStep[1]);
                     
-                        dist = 0; 
                         dist = gm.computeDistance(current_lat,current_lon,nextStep[0], nextStep[1]);
                     
                         Console.WriteLine("Distance to the end:{0}",dist);
